@@ -120,4 +120,169 @@ public class GameTests
 		play.Until(effect);
 		if (tower == "MachineGun") Assert.True(play.Engine.MoneyCount > 300 + 500 - 20);
 	}
+
+	[Fact]
+	public void TappingATowerOpensItsPanelAndTheModeButtonsChangeItsTarget()
+	{
+		var play = Built(Level(1)).Run("click TowerBody");
+		Assert.Equal("Minigun", play.Text("labelTowerName"));
+		Assert.Equal("Power 100 > 200\nFire range 480 > 528\nUpgrade time 4 sec", play.Text("labelTowerInfo"));
+		Assert.Equal("Upgrade 20 $", play.Text("labelUpgrade"));
+		Assert.Equal("Seil 14 $", play.Text("labelSale"));
+		play.Run("click Button_Strong");
+		Assert.Equal(2, Tower().typeSearchTarget);
+		play.Run("click Button_Weak");
+		Assert.Equal(3, Tower().typeSearchTarget);
+		play.Run("click Button_Nearest");
+		Assert.Equal(1, Tower().typeSearchTarget);
+	}
+
+	[Fact]
+	public void UpgradeTakesThePriceAndMakesTheTowerStrongerWhenItsTimeIsUp()
+	{
+		var play = Built(Level(1)).Run("click TowerBody", "click Button_Upgrade");
+		Tower tower = Tower();
+		Assert.Equal("60$", play.Text("Label_Money"));
+		play.Run("frames 60");
+		Assert.Equal(0, tower.UpgradeStage);
+		play.Until(() => tower.isUpgrade == 0, 400);
+		Assert.Equal(1, tower.UpgradeStage);
+		Assert.Equal(22.4f, tower.PowerCurrent, 3);
+		Assert.Equal(528f, tower.FireRadius, 3);
+	}
+
+	[Fact]
+	public void SaleGivesBackSeventyPercentOfWhatTheTowerCost()
+	{
+		var play = Built(Level(1)).Run("click TowerBody", "click Button_Sale", "frames 30");
+		Assert.Equal("94$", play.Text("Label_Money"));
+		Assert.Equal(0, play.Count("Tower"));
+	}
+
+	[Fact]
+	public void UnitsAtTheExitTakeHealthAndAtZeroTheLevelIsLost()
+	{
+		var play = Level(1).Run("click Button_Speed", "click Button_Wave");
+		play.Until(() => play.Engine.HealthCurrent < 20);
+		Assert.Equal("Health " + play.Engine.HealthCurrent, play.Text("Label_Health"));
+		play.Until(() => play.Engine.isEndLevel, 60000).Run("frames 1");
+		Assert.Equal("Health 0", play.Text("Label_Health"));
+		Assert.True(play.Engine.isOptions);
+		Assert.Equal(0, play.Count("UnitEnemy"));
+		Assert.Contains("analytics GameOver currentlevel=1", play.Out.ToString());
+	}
+
+	[Fact]
+	public void SurvivingTheLastWaveScoresOpensTheNextLevelAndReturnsToLevelSelect()
+	{
+		var play = Level(1);
+		for (int k = 0; k < Spots.Length; k++) Built(play, k);
+		play.Run("click Button_Speed", "click Button_Wave").Until(() => play.Engine.isEndLevel, 60000);
+		Assert.StartsWith("HighScore: ", play.Text("Label_Info"));
+		play.Until(() => Host.CurrentScene == "LevelScene", 600).Run("frames 2");
+		Assert.True(play.Data.levelScore[0] > 0);
+		Assert.Equal(20, play.Data.levelHealth[0]);
+		Assert.Equal(2, play.Data.currentlevel);
+		Assert.Contains("lSt1\ti\t1", System.IO.File.ReadAllText(play.Prefs));
+		Assert.Equal(play.Data.levelScore[0].ToString(), play.Text("labelHighScore01"));
+		Assert.Contains("analytics Victory currentlevel=2", play.Out.ToString());
+	}
+
+	[Fact]
+	public void SpeedPauseAndOptionsWithMusicSoundRestartAndExit()
+	{
+		var play = Level(1).Run("click Button_Speed");
+		Assert.Equal(0.02f, Time.fixedDeltaTime);
+		Assert.Equal("btn_speed_i", play.Sprite("Button_Speed"));
+		play.Run("click Button_Speed", "click Button_Wave").Until(() => play.Count("UnitEnemy") > 0);
+		Assert.Equal(0.04f, Time.fixedDeltaTime);
+		UnitEnemy unit = Units()[0];
+		play.Run("click Button_Pause");
+		Vector2 paused = unit.centerFloat;
+		play.Run("frames 30");
+		Assert.Equal(paused, unit.centerFloat);
+		play.Run("click Button_Pause", "key Escape");
+		Assert.True(play.Engine.isOptions);
+		play.Run("click Music_Button", "click Sound_Button");
+		Assert.Equal("Music OFF", play.Text("labelMusic"));
+		Assert.Equal("Sound OFF", play.Text("labelSound"));
+		Assert.False(play.Music(2).isPlaying);
+		play.Run("click ButtonRestartLevel", "frames 2");
+		Assert.False(play.Engine.isOptions);
+		Assert.Equal(0, play.Count("UnitEnemy"));
+		Assert.True(play.Engine.isFirstWave);
+		Assert.Equal("100$", play.Text("Label_Money"));
+		play.Run("key Escape", "click ButtonExitGame").Until(() => Host.CurrentScene == "LevelScene", 2);
+	}
+
+	[Fact]
+	public void ExitAndSaveKeepsTheGameForContinueWhichRestoresItPaused()
+	{
+		var play = Built(Level(1)).Run("click Button_Wave").Until(() => Units().Length >= 3);
+		play.Run("frames 200", "key Escape", "click ButtonExitGameSave");
+		gameEngine saved = play.Engine;
+		int units = Units().Count(u => !u.isRemove && u.HealthCurrent > 0);
+		string money = play.Text("Label_Money"), health = play.Text("Label_Health");
+		play.Run("key Escape", "click ButtonExitGame").Until(() => Host.CurrentScene == "LevelScene").Run("frames 2", "click ButttonClick_Continue");
+		play.Until(() => Host.CurrentScene == "GameScene Level 1").Run("frames 2");
+		Assert.True(play.Engine.isPause);
+		Assert.Equal(money, play.Text("Label_Money"));
+		Assert.Equal(health, play.Text("Label_Health"));
+		Assert.Equal(saved.CurrentWave, play.Engine.CurrentWave);
+		Assert.Equal(units, play.Count("UnitEnemy"));
+		Assert.Equal(1, play.Count("Tower"));
+		Assert.Equal(0, Tower().UpgradeStage);
+	}
+
+	[Fact]
+	public void RewardedVideosGiveMoneyAndHealthAndWithoutOneTheButtonsOnlyCloseOptions()
+	{
+		var play = new Play(() => { Play.Progress(1, 0.8f, 1)(); UnityAdsHelper.SetReady(UnityAdsHelper.IdRewardedVideoZone); }).StartLevel();
+		play.Run("key Escape", "click ButtonGetMoney");
+		Assert.Equal("150$", play.Text("Label_Money"));
+		Assert.True(play.Engine.isOptions);
+		play.Run("click ButtonGetHealth");
+		Assert.Equal("Health 20", play.Text("Label_Health"));
+		Assert.False(play.Engine.isOptions);
+		UnityAdsHelper.SetReady(UnityAdsHelper.IdRewardedVideoZone);
+		play.Run("key Escape", "key Escape", "click ButtonGetHealth");
+		Assert.Equal("Health 25", play.Text("Label_Health"));
+	}
+
+	[Fact]
+	public void PanelsAndButtonRowsAreLaidOutForTheCameraAndRewardButtonsNeedAVideo()
+	{
+		var play = Level(1);
+		float h = Camera.main.orthographicSize, w = h * Camera.main.aspect;
+		Assert.Equal(new Vector3(-w + 1.5f, -0.91f * h, 1f), play.Find("Button_MachineGun").transform.localPosition);
+		Assert.Equal(new Vector3(w - 9.5f, -0.91f * h, 1f), play.Find("Button_Wave").transform.localPosition);
+		Assert.Equal(2f * w / 30f * -13.5f, play.Find("TowerButtons").transform.localPosition.x, 3);
+		Assert.Equal(w - 8.5f, play.Find("DownMenuButtons").transform.localPosition.x, 3);
+		Assert.Equal(new Vector3(h, h, h), play.Get<tk2dTextMesh>("Label_Money").scale);
+		Assert.Equal(new Vector3(2f * w, h / 10f * 1.8f, 0f), play.Get<BoxCollider>("ColliderDownPanel").size);
+		Assert.Throws<ArgumentOutOfRangeException>(() => play.Find("ButtonGetMoney"));
+		UnityAdsHelper.SetReady(UnityAdsHelper.IdRewardedVideoZone);
+		play.Run("key Escape", "key Escape");
+		Assert.Equal(0.7f * h, play.Find("ButtonGetMoney").transform.localPosition.y, 3);
+		Assert.Equal(0.7f * h, play.Find("labelGetMoney").transform.localPosition.y, 3);
+	}
+
+	[Theory]
+	[InlineData(1)]
+	[InlineData(2)]
+	[InlineData(3)]
+	[InlineData(4)]
+	[InlineData(5)]
+	[InlineData(6)]
+	[InlineData(7)]
+	[InlineData(8)]
+	[InlineData(9)]
+	[InlineData(10)]
+	public void EveryLevelLoadsAndStarts(int level)
+	{
+		var play = Level(level);
+		Assert.Equal("GameScene Level " + level, Host.CurrentScene);
+		Assert.Equal("Wave 1/" + play.Engine.CountWaves, play.Text("Label_Wave"));
+		play.Run("click Button_Wave").Until(() => play.Count("UnitEnemy") > 0, 400);
+	}
 }
