@@ -17,8 +17,6 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Vector3 point;
-		public float distance;
 	}
 
 	public class Camera : Behaviour
@@ -60,12 +58,8 @@ namespace UnityEngine
 		}
 	}
 
-	public class Collider : Component
-	{
-	}
-
 	// An axis-aligned box of the given size around its object's position.
-	public class BoxCollider : Collider
+	public class BoxCollider : Component
 	{
 		public Vector3 size = Vector3.one;
 
@@ -98,8 +92,6 @@ namespace UnityEngine
 				if (t2 < far) far = t2;
 				if (near > far) return false;
 			}
-			hitInfo.distance = near;
-			hitInfo.point = ray.origin + ray.direction * near;
 			return true;
 		}
 	}

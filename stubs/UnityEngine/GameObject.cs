@@ -23,10 +23,6 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		private readonly Transform myTransform;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			this.name = name;

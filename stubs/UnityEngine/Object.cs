@@ -54,17 +54,6 @@ namespace UnityEngine
 			return base.GetHashCode();
 		}
 
-		public override string ToString()
-		{
-			return name;
-		}
-
-		public static Object Instantiate(Object original)
-		{
-			GameObject go = original as GameObject;
-			return Instantiate(original, go != null ? go.transform.position : Vector3.zero, Quaternion.identity);
-		}
-
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			GameObject source = original as GameObject;

@@ -63,7 +63,6 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None,
 		Escape,
 		Alpha1,
 		Alpha2,
@@ -74,16 +73,12 @@ namespace UnityEngine
 	public enum TouchPhase
 	{
 		Began,
-		Moved,
-		Stationary,
-		Ended,
-		Canceled
+		Moved
 	}
 
 	public struct Touch
 	{
 		public TouchPhase phase;
-		public Vector2 position;
 		public Vector2 deltaPosition;
 		public float deltaTime;
 	}
