@@ -1492,6 +1492,8 @@ public class gameEngine : MonoBehaviour
             }
 
             unitEnemyItem.randDamage = randDMG;
+            // Init has already run inside createUnitEnemy, so the pending damage is applied here.
+            unitEnemyItem.SubHealthUnitEnemy(randDMG);
             // Split children always go into the ground pool.
             setUnitEnemyArray(unitEnemyItem, false);
         }

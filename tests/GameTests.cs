@@ -118,7 +118,9 @@ public class GameTests
 			}
 		};
 		play.Until(effect);
-		if (tower == "MachineGun") Assert.True(play.Engine.MoneyCount > 300 + 500 - 20);
+		if (tower != "MachineGun") return;
+		Assert.True(play.Engine.MoneyCount > 300 + 500 - 20);
+		Assert.All(Units().Where(u => u.UnitType == 1), u => Assert.True(u.HealthCurrent < u.HealthFull));
 	}
 
 	[Fact]
