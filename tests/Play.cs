@@ -13,11 +13,17 @@ public class Play
 	public readonly StringWriter Out = new StringWriter();
 	public readonly string Prefs;
 	private readonly Commands commands = new Commands();
+	private static readonly string Folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "td-tests-" + Environment.ProcessId)).FullName;
+
+	static Play()
+	{
+		AppDomain.CurrentDomain.ProcessExit += (s, e) => Directory.Delete(Folder, true);
+	}
 
 	// arrange runs on the fresh preferences before the first scene loads.
 	public Play(Action arrange = null, string prefs = null, int seed = 1)
 	{
-		Prefs = prefs ?? Path.Combine(Path.GetTempPath(), "td-test-" + Guid.NewGuid().ToString("N") + ".prefs");
+		Prefs = prefs ?? Path.Combine(Folder, Guid.NewGuid().ToString("N") + ".prefs");
 		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Prefs);
 		Host.Reset();
 		Host.Out = Out;
