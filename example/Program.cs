@@ -45,7 +45,7 @@ public class Commands
 		{
 		case "click":
 		case "press":
-			tk2dButton button = Find(w).GetComponent<tk2dButton>();
+			tk2dButton button = Find(w, false).GetComponent<tk2dButton>();
 			if (button == null) throw new ArgumentException(w[1] + " is not a button");
 			if (!button.Press()) Console.WriteLine("disabled " + w[1]);
 			Input.SetMouse(w[0] == "press");
@@ -81,7 +81,7 @@ public class Commands
 			for (int i = 0; i < count && !Host.HasQuit; i++) Host.Frame();
 			break;
 		case "show":
-			Console.WriteLine(Show(Find(w)));
+			Console.WriteLine(Show(Find(w, true)));
 			break;
 		case "count":
 			Console.WriteLine("count " + w[1] + " " + GameObject.FindGameObjectsWithTag(w[1]).Length);
@@ -108,15 +108,15 @@ public class Commands
 		return (KeyCode)Enum.Parse(typeof(KeyCode), name);
 	}
 
-	// The K-th (from 1) active object of that name.
-	private static GameObject Find(string[] w)
+	// The K-th (from 1) object of that name, active or not.
+	private static GameObject Find(string[] w, bool includeInactive)
 	{
 		int k = w.Length > 2 ? int.Parse(w[2], CultureInfo.InvariantCulture) : 1;
-		foreach (GameObject go in Host.LiveObjects())
+		foreach (GameObject go in Host.LiveObjects(includeInactive))
 		{
 			if (go.name == w[1] && --k == 0) return go;
 		}
-		throw new ArgumentException("no active object " + w[1]);
+		throw new ArgumentException("no " + (includeInactive ? "" : "active ") + "object " + w[1]);
 	}
 
 	public static string Show(GameObject go)

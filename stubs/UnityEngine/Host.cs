@@ -61,11 +61,12 @@ namespace UnityEngine
 			return !go.destroyed && !go.isPrefab && go.activeInHierarchy;
 		}
 
-		public static IEnumerable<GameObject> LiveObjects()
+		// The scene's objects: the active ones, or all of them.
+		public static IEnumerable<GameObject> LiveObjects(bool includeInactive = false)
 		{
 			foreach (GameObject go in objects.ToArray())
 			{
-				if (IsLive(go)) yield return go;
+				if (IsLive(go) || includeInactive && !go.destroyed && !go.isPrefab) yield return go;
 			}
 		}
 
