@@ -135,15 +135,11 @@ namespace UnityEngine
 			return mb.enabled && !mb.destroyed && IsLive(mb.gameObject);
 		}
 
+		// One frame of 1/60 s.
 		public static void Frame()
 		{
-			Frame(1f / 60f);
-		}
-
-		public static void Frame(float seconds)
-		{
 			Input.BeginFrame();
-			Time.deltaTime = seconds * Time.timeScale;
+			Time.deltaTime = Time.timeScale / 60f;
 			Time.time += Time.deltaTime;
 			foreach (MonoBehaviour mb in Behaviours())
 			{
