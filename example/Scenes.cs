@@ -8,6 +8,7 @@ public static class Scenes
 {
 	public const int LEVEL_COUNT = 10;
 	private const float HALF_WIDTH = 32f;
+	private const float HALF_HEIGHT = 24f;
 
 	public static void Register()
 	{
@@ -191,10 +192,10 @@ public static class Scenes
 		gameEngine engine = engineObject.AddComponent<gameEngine>();
 		engineObject.AddComponent<LevelData>();
 		Explosion explosion = engineObject.AddComponent<Explosion>();
-		Sprite(Tagged(Obj("Map", null, 32f, 24f, 1f), "Map"), "map_level" + level);
-		Sprite(Tagged(Obj("MapGrid", null, 32f, 24f, 0.5f), "MapGrid"), "map_grid");
-		Obj("Panels", null, HALF_WIDTH, 24f, -9.5f);
-		Camera camera = MainCamera(HALF_WIDTH, 24f, 24f, 4, false);
+		Sprite(Tagged(Obj("Map", null, HALF_WIDTH, HALF_HEIGHT, 1f), "Map"), "map_level" + level);
+		Sprite(Tagged(Obj("MapGrid", null, HALF_WIDTH, HALF_HEIGHT, 0.5f), "MapGrid"), "map_grid");
+		Obj("Panels", null, HALF_WIDTH, HALF_HEIGHT, -9.5f);
+		Camera camera = MainCamera(HALF_WIDTH, HALF_HEIGHT, HALF_HEIGHT, 4, false);
 		camera.gameObject.AddComponent<AutoResizePanel>();
 
 		FillClips(engine);
