@@ -128,8 +128,17 @@ public class DataManager : MonoBehaviour {
 		// Kept across scenes so the loaded data stays available everywhere.
 		DontDestroyOnLoad(gameObject);
 	}//End OnAwake()
+	/// <summary>
+	/// Applies the settings to what the main camera is playing: its looped sources are the music,
+	/// the others the effects and voices.
+	/// </summary>
 	public void CheckSound()
 	{
+		foreach(AudioSource source in Camera.main.GetComponents<AudioSource>())
+		{
+			if(source.loop ? !isMusic : !isSound)
+				source.Stop();
+		}
 	}
 		
 	public void LoadUserData()

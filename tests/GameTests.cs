@@ -46,8 +46,8 @@ public class GameTests
 		Assert.False(play.Get<tk2dButton>("Button_Howitzer").enabled);
 		Assert.Equal("", play.Text("label_Howitzer"));
 		Assert.True(play.Count("SpriteEffect") > 5);
-		Assert.True(play.Music(2).isPlaying);
-		Assert.Equal("MUSIC_FOREST", play.Music(2).clip.name);
+		Assert.True(play.Audio(2).isPlaying);
+		Assert.Equal("MUSIC_FOREST", play.Audio(2).clip.name);
 	}
 
 	[Fact]
@@ -205,10 +205,12 @@ public class GameTests
 		Assert.Equal(paused, unit.centerFloat);
 		play.Run("click Button_Pause", "key Escape");
 		Assert.True(play.Engine.isOptions);
+		Assert.True(play.Audio(1).isPlaying);
 		play.Run("click Music_Button", "click Sound_Button");
+		Assert.False(play.Audio(1).isPlaying);
 		Assert.Equal("Music OFF", play.Text("labelMusic"));
 		Assert.Equal("Sound OFF", play.Text("labelSound"));
-		Assert.False(play.Music(2).isPlaying);
+		Assert.False(play.Audio(2).isPlaying);
 		play.Run("click ButtonRestartLevel", "frames 2");
 		Assert.False(play.Engine.isOptions);
 		Assert.Equal(0, play.Count("UnitEnemy"));

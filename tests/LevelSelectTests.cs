@@ -73,7 +73,7 @@ public class LevelSelectTests
 		var locked = LevelSelect(Play.Progress(4, 0.8f, 1)).Run("click ButtonClick_PlayGame", "frames 5");
 		Assert.Equal("LevelScene", Host.CurrentScene);
 		var play = LevelSelect(Play.Progress(2, 0.8f, 1, 2));
-		AudioSource music = play.Music(1);
+		AudioSource music = play.Audio(1);
 		play.Run("click ButtonClick_PlayGame");
 		Assert.False(music.isPlaying);
 		Assert.Contains("clvl\ti\t2", File.ReadAllText(play.Prefs));

@@ -11,8 +11,8 @@ public class MenuTests
 		var play = new Play(() => { Play.Progress(1, 0.8f)(); PlayerPrefs.SetInt("isM", 0); });
 		Assert.Equal("music_off_but", play.Sprite("Music_Button"));
 		Assert.Equal("sound_on_but", play.Sprite("Sound_Button"));
-		Assert.False(play.Music(1).isPlaying);
-		Assert.True(new Play().Music(1).isPlaying);
+		Assert.False(play.Audio(1).isPlaying);
+		Assert.True(new Play().Audio(1).isPlaying);
 	}
 
 	[Fact]
@@ -42,13 +42,13 @@ public class MenuTests
 		var play = new Play().Run("click Music_Button", "click Sound_Button");
 		Assert.Equal("music_off_but", play.Sprite("Music_Button"));
 		Assert.Equal("sound_off_but", play.Sprite("Sound_Button"));
-		Assert.False(play.Music(1).isPlaying);
+		Assert.False(play.Audio(1).isPlaying);
 		play.Run("click ButtonClick_ExitGame");
 		Assert.True(Host.HasQuit);
 		var again = new Play(prefs: play.Prefs);
 		Assert.False(again.Data.isMusic || again.Data.isSound);
 		Assert.Equal("music_off_but", again.Sprite("Music_Button"));
-		Assert.False(again.Music(1).isPlaying);
+		Assert.False(again.Audio(1).isPlaying);
 	}
 
 	[Fact]

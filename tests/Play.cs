@@ -61,7 +61,7 @@ public class Play
 	public string Sprite(string name) { return Get<tk2dSprite>(name).spriteName; }
 	public DataManager Data { get { return GameObject.FindGameObjectWithTag("DataManager").GetComponent<DataManager>(); } }
 	public gameEngine Engine { get { return Get<gameEngine>("gameEngine"); } }
-	public AudioSource Music(int index) { return Camera.main.GetComponents<AudioSource>()[index]; }
+	public AudioSource Audio(int index) { return Camera.main.GetComponents<AudioSource>()[index]; }
 	public int Count(string tag) { return GameObject.FindGameObjectsWithTag(tag).Length; }
 
 	// Runs frames until the condition holds; fails after max frames.
