@@ -15,7 +15,6 @@ public class DrawCursorPath : MonoBehaviour {
 	private Vector2[] pointsPath;
 	private int nextPoint;
 	private Vector2 centerFloat;
-	private tk2dAnimatedSprite sprite;
 
 	void Start()
 	{
@@ -24,7 +23,7 @@ public class DrawCursorPath : MonoBehaviour {
 		pointsPath = levelData.PathMap[PathNumber, 0].PointsPath;
 		centerFloat = pointsPath[0];
 		nextPoint = 1;
-		sprite = GetComponentInChildren<tk2dAnimatedSprite>();
+		tk2dAnimatedSprite sprite = GetComponentInChildren<tk2dAnimatedSprite>();
 		sprite.spriteId = sprite.GetSpriteIdByName(PathNumber == 0 ? "cursor_air" : "cursor_path");
 		place();
 	}
