@@ -25,6 +25,19 @@ public class GameTests
 		return GameObject.FindGameObjectsWithTag("Tower")[k].GetComponent<Tower>();
 	}
 
+	// How far map point p lies from the route through points.
+	private static float FromRoute(Vector2 p, Vector2[] points)
+	{
+		float nearest = float.MaxValue;
+		for (int i = 0; i + 1 < points.Length; i++)
+		{
+			Vector2 leg = points[i + 1] - points[i];
+			float t = Mathf.Clamp01(((p.x - points[i].x) * leg.x + (p.y - points[i].y) * leg.y) / Math.Max(leg.x * leg.x + leg.y * leg.y, 1f));
+			nearest = Math.Min(nearest, Vector2.Distance(p, points[i] + leg * t));
+		}
+		return nearest;
+	}
+
 	// Builds a machine gun at spot k and waits for its construction to finish.
 	private static Play Built(Play play, int k = 0)
 	{
@@ -46,6 +59,8 @@ public class GameTests
 		Assert.False(play.Get<tk2dButton>("Button_Howitzer").enabled);
 		Assert.Equal("", play.Text("label_Howitzer"));
 		Assert.True(play.Count("SpriteEffect") > 5);
+		Vector2[] road = play.Get<LevelData>("gameEngine").PathMap[1, 0].PointsPath;
+		Assert.All(GameObject.FindGameObjectsWithTag("SpriteEffect"), m => Assert.True(FromRoute(m.transform.position * 32f, road) < 48f));
 		Assert.True(play.Audio(2).isPlaying);
 		Assert.Equal("MUSIC_FOREST", play.Audio(2).clip.name);
 	}
@@ -66,6 +81,14 @@ public class GameTests
 		play.Run("click Button_Wave", "frames 3");
 		Assert.Equal("Wave 2/6", play.Text("Label_Wave"));
 		play.Until(() => play.Count("UnitEnemy") > 0, 200);
+
+		var level1 = Level(1).Run("click Button_Wave");
+		LevelData data = level1.Get<LevelData>("gameEngine");
+		level1.Until(() =>
+		{
+			Assert.All(Units().Where(u => !u.isRemove), u => Assert.True(FromRoute(u.centerFloat, data.PathMap[u.selectedPath, u.selectedPathRandom].PointsPath) < 48f, "unit off its road at " + u.centerFloat));
+			return level1.Engine.HealthCurrent == 10;
+		});
 	}
 
 	[Fact]
@@ -91,7 +114,7 @@ public class GameTests
 	[InlineData(5, "Nitrogen", 365, 445)]
 	[InlineData(5, "Lightning", 365, 445)]
 	[InlineData(5, "Flamethrower", 365, 445)]
-	[InlineData(5, "Howitzer", 365, 445)]
+	[InlineData(5, "Howitzer", 600, 575)]
 	public void EachTowerHurtsTheUnitsItReaches(int level, string tower, int x, int y)
 	{
 		var play = Level(level);
