@@ -1161,16 +1161,14 @@ public class Tower : MonoBehaviour
 						for (; delta < -180f; delta += 360f)
 						{
 						}
-						// Close enough: snap to the target angle and stop turning. The step below
-						// still runs this frame, which moves the angle by one step past the
-						// target.
+						// Close enough: snap to the target angle and stop turning.
 						if (gEngine.absf(delta) < step)
 						{
 							spriteAngleTower = angleTower;
 							setDirectionFlame(vectorVelosity);
 							isRotate = false;
 						}
-						if (delta > 0f)
+						else if (delta > 0f)
 						{
 							spriteAngleTower += step;
 							// The flame is rotated by the same step, so it turns with the body

@@ -53,9 +53,9 @@ public class TraceShot : MonoBehaviour {
 		if(R != 0)
 		{
 			// Each step is Velosity units per 60 fps frame along the unit direction, so the speed
-			// does not depend on the frame rate.
-			_signDirectionX = dV.x * Velosity * (Time.deltaTime * 60f) / R;
-			_signDirectionY = dV.y * Velosity * (Time.deltaTime * 60f) / R;
+			// does not depend on the frame rate. A step never goes past the target.
+			_signDirectionX = dV.x * Mathf.Min(Velosity * (Time.deltaTime * 60f), R) / R;
+			_signDirectionY = dV.y * Mathf.Min(Velosity * (Time.deltaTime * 60f), R) / R;
 		}
 		else
 		{

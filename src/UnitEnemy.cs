@@ -697,13 +697,13 @@ public class UnitEnemy : MonoBehaviour
 			if (counterAir >= controlPoints.Length && !isRemove)
 			{
 				centerFloat = TargetCoordinateFloat;
-				transform.position = centerFloat;
+				transform.position = new Vector3(centerFloat.x / scalePoints, centerFloat.y / scalePoints, zLayer);
 				removeUnitEnemy(false);
 				return;
 			}
 			
-			// Advances through waypoints until the distance walked exceeds this frame's step.
-			// overflowVelosity keeps the length used up along the passed legs.
+			// Advances through waypoints until the next leg would take the distance walked past
+			// this frame's step. overflowVelosity keeps the length used up along the passed legs.
 			for (int i = counterAir; i < controlPoints.Length; i++)
 			{
 				overflowVelosity = overflowVelosity + Vector2.Distance(TargetCoordinateFloat, previousTargetCoordinateFloat);
@@ -711,7 +711,7 @@ public class UnitEnemy : MonoBehaviour
 				TargetCoordinateFloat = controlPoints[counterAir];
 				counterAir++;
 				
-				if (overflowVelosity > Velosity)
+				if (overflowVelosity + Vector2.Distance(TargetCoordinateFloat, previousTargetCoordinateFloat) > Velosity)
 				{
 					break;
 				}

@@ -50,9 +50,9 @@ public class gameEngine : MonoBehaviour
     private const int TIME_WAIT_NEXT_WAVE = 330;//время ожидания следующей волны
     private const int MAX_COUNTER_CURSOR_TARGET = 300;//время отrисовки пути
 
-    private const int TIMEOUT_GAME_FRAME = 30;//30 frame one sec
+    private const int TIMEOUT_GAME_FRAME = 25;//25 frame one sec
 
-    private const int TIMEOUT_GAME_FRAME_2X = 60;//60 frame one sec
+    private const int TIMEOUT_GAME_FRAME_2X = 50;//50 frame one sec
 
 
     /////////////////////////////////////////////////////////////////////////////////////////////////
@@ -1244,9 +1244,9 @@ public class gameEngine : MonoBehaviour
                 if (!isFirstWave)
                 {
                     int sec;
-                    // Seconds left are the remaining steps divided by 30 at normal speed or 60 at
-                    // double speed. For example, gameCounter 90 gives (330-90)/30 = 8 at normal
-                    // speed and 240/60 = 4 at double speed.
+                    // Seconds left are the remaining steps divided by 25 at normal speed or 50 at
+                    // double speed. For example, gameCounter 90 gives (330-90)/25 = 9 at normal
+                    // speed and 240/50 = 4 at double speed.
                     if (gameSpeedFloat == 1.0f)
                     {
                         sec = (TIME_WAIT_NEXT_WAVE - gameCounter) / TIMEOUT_GAME_FRAME;
@@ -1593,7 +1593,7 @@ public class gameEngine : MonoBehaviour
         }
 
         // Defeat: units and towers are removed and the options panel opens for restart or exit.
-        if (HealthCurrent == 0)
+        if (HealthCurrent <= 0)
         {
             isEndLevel = true;
             RemoveAllElementsOnMap();

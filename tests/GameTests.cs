@@ -86,7 +86,7 @@ public class GameTests
 		LevelData data = level1.Get<LevelData>("gameEngine");
 		level1.Until(() =>
 		{
-			Assert.All(Units().Where(u => !u.isRemove), u => Assert.True(FromRoute(u.centerFloat, data.PathMap[u.selectedPath, u.selectedPathRandom].PointsPath) < 48f, "unit off its road at " + u.centerFloat));
+			Assert.All(Units().Where(u => !u.isRemove), u => Assert.True(FromRoute(u.centerFloat, data.PathMap[u.selectedPath, u.selectedPathRandom].PointsPath) < 0.5f, "unit off its road at " + u.centerFloat));
 			return level1.Engine.HealthCurrent == 10;
 		});
 	}
